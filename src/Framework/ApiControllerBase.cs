@@ -1,0 +1,45 @@
+using System;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Logging;
+using GALREVAN.Framework.ApiUtils.Responses;
+using GALREVAN.Framework.ApiUtils.Utils;
+using GALREVAN.Framework.Business;
+using GALREVAN.Framework.Models.Enums;
+
+namespace GALREVAN.Framework.ApiUtils.Controllers
+{
+    public abstract class ApiControllerBase : ControllerBase
+    {
+        private readonly IHttpRequestHelper _httpRequestHelper;
+        private readonly ILogger _logger;
+
+        protected ApiControllerBase(IHttpRequestHelper httpRequestHelper, ILogger logger)
+        {
+            _httpRequestHelper = httpRequestHelper;
+            _logger = logger;
+        }
+
+        /// <summary>
+        /// Runs the function for the caller and the request's application id: 401 without a valid
+        /// token, 500 with the message of whatever it throws, else 200 with what it returns.
+        /// </summary>
+        protected async Task<IActionResult> ExecuteFunction<T>(Func<RequestUser, Guid?, Task<T>> function)
+        {
+            var user = _httpRequestHelper.GetRequestUser(HttpContext);
+            if (user == null)
+            {
+                return StatusCode(401, new Response { Code = Code.Unauthorized, Message = "Unauthorized" });
+            }
+            try
+            {
+                return Ok(await function(user, _httpRequestHelper.GetApplicationId(HttpContext)));
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "{Message}", ex.Message);
+                return StatusCode(500, new Response { Code = Code.ServerError, Message = ex.Message });
+            }
+        }
+    }
+}
