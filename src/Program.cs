@@ -5,31 +5,28 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.IdentityModel.Tokens;
-using GALREVAN.Framework.ApiUtils.Utils;
-using GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage;
-using GALREVAN.ProductTraceability.ExtendBusiness.ETLGeneral;
 using GALREVAN.ProductTraceability.ExtendEntities;
 
 var builder = WebApplication.CreateBuilder(args);
-builder.Services.AddControllers();
-builder.Services.AddApiVersioning();
-// Tokens come from the system's sign-in service, signed with the shared key Jwt:Key.
-builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
+var services = builder.Services;
+services.AddControllers();
+services.AddApiVersioning();
+services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
 {
     options.MapInboundClaims = false;
-    options.TokenValidationParameters = new TokenValidationParameters
-    {
-        ValidateIssuer = false,
-        ValidateAudience = false,
-        IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(builder.Configuration["Jwt:Key"]))
-    };
+    var key = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(builder.Configuration["Jwt:Key"]));
+    options.TokenValidationParameters = new TokenValidationParameters { ValidateIssuer = false, ValidateAudience = false, IssuerSigningKey = key };
 });
-builder.Services.AddDbContext<ExtendDbContext>(options =>
-    options.UseSqlite(builder.Configuration.GetConnectionString("Default")));
-builder.Services.AddScoped<IHttpRequestHelper, HttpRequestHelper>();
-builder.Services.AddScoped<IGeneralService, GeneralService>();
-builder.Services.AddScoped<IETLCraftVillageService, ETLCraftVillageService>();
-builder.Services.AddScoped<ICraftVillageDistrictService, CraftVillageDistrictService>();
+services.AddDbContext<ExtendDbContext>(options => options.UseSqlite(builder.Configuration.GetConnectionString("Default")));
+// Each service class serves the interface named I and its name.
+foreach (var type in typeof(Program).Assembly.GetTypes())
+{
+    var contract = type.GetInterface("I" + type.Name);
+    if (contract != null)
+    {
+        services.AddScoped(contract, type);
+    }
+}
 
 var app = builder.Build();
 using (var scope = app.Services.CreateScope())

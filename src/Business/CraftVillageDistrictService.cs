@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Framework.Business;
-using GALREVAN.Framework.Models.Enums;
 using GALREVAN.ProductTraceability.ExtendEntities;
 using GALREVAN.ProductTraceability.ExtendEntities.Model.ETLCraftVillage;
 
@@ -17,7 +16,6 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
 
     public class CraftVillageDistrictService : ICraftVillageDistrictService
     {
-        private const string DistrictType = "district";
         private readonly ExtendDbContext _context;
 
         public CraftVillageDistrictService(ExtendDbContext context)
@@ -25,25 +23,21 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
             _context = context;
         }
 
-        /// <summary>
-        /// Replaces the application's district rows with one row per district of its craft villages.
-        /// </summary>
         public async Task<ResponseList<ETLCraftVillageEntity>> SaveAsync(Guid applicationId, RequestUser user)
         {
-            await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == DistrictType)
-                .ExecuteDeleteAsync();
+            await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == "district").ExecuteDeleteAsync();
             var rows = await (from village in _context.CraftVillages
-                              join district in _context.Districts on village.DistrictId equals district.Id
-                              where village.ApplicationId == applicationId
-                              group village by new { district.Id, district.Name } into x
-                              select new ETLCraftVillageEntity
-                              {
-                                  ApplicationId = applicationId, Type = DistrictType, DistrictId = x.Key.Id,
-                                  Label = x.Key.Name, Value = x.Count(), CreatedByUserId = user.UserId
-                              }).ToListAsync();
+                join district in _context.Districts on village.DistrictId equals district.Id
+                where village.ApplicationId == applicationId
+                group village by new { district.Id, district.Name } into x
+                select new ETLCraftVillageEntity
+                {
+                    ApplicationId = applicationId, Type = "district", DistrictId = x.Key.Id,
+                    Label = x.Key.Name, Value = x.Count(), CreatedByUserId = user.UserId
+                }).ToListAsync();
             _context.ETLCraftVillages.AddRange(rows);
             await _context.SaveChangesAsync();
-            return new ResponseList<ETLCraftVillageEntity> { Code = Code.Success, Data = rows };
+            return new ResponseList<ETLCraftVillageEntity> { Data = rows };
         }
     }
 }

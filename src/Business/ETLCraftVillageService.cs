@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Framework.Business;
-using GALREVAN.Framework.Models.Enums;
 using GALREVAN.ProductTraceability.ExtendEntities;
 using GALREVAN.ProductTraceability.ExtendEntities.Model.ETLCraftVillage;
 
@@ -14,8 +13,7 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
     {
         Task<ResponseList<ETLCraftVillageEntity>> SaveAsync(Guid applicationId, string type, RequestUser user);
         Task<ResponseList<ETLCraftVillageEntity>> ListAllAsync(Guid applicationId, string classify);
-        Task<ResponseList<ETLCraftVillageEntity>> GetAllAsync(Guid applicationId, ETLCraftVillageQueryModel query,
-            RequestUser user);
+        Task<ResponseList<ETLCraftVillageEntity>> GetAllAsync(Guid applicationId, ETLCraftVillageQueryModel query, RequestUser user);
     }
 
     public class ETLCraftVillageService : IETLCraftVillageService
@@ -27,43 +25,32 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
             _context = context;
         }
 
-        /// <summary>
-        /// Replaces the application's rows of the type with one row per classify of its craft
-        /// villages of that type.
-        /// </summary>
         public async Task<ResponseList<ETLCraftVillageEntity>> SaveAsync(Guid applicationId, string type, RequestUser user)
         {
-            await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == type)
-                .ExecuteDeleteAsync();
-            var rows = await _context.CraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == type)
-                .GroupBy(x => x.Classify)
+            await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == type).ExecuteDeleteAsync();
+            var rows = await _context.CraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == type).GroupBy(x => x.Classify)
                 .Select(x => new ETLCraftVillageEntity
                 {
                     ApplicationId = applicationId, Type = type, Classify = x.Key, Label = x.Key, Value = x.Count(),
                     CreatedByUserId = user.UserId
-                })
-                .ToListAsync();
+                }).ToListAsync();
             _context.ETLCraftVillages.AddRange(rows);
             await _context.SaveChangesAsync();
-            return new ResponseList<ETLCraftVillageEntity> { Code = Code.Success, Data = rows };
+            return new ResponseList<ETLCraftVillageEntity> { Data = rows };
         }
 
         public async Task<ResponseList<ETLCraftVillageEntity>> ListAllAsync(Guid applicationId, string classify)
         {
-            var rows = await _context.ETLCraftVillages
-                .Where(x => x.ApplicationId == applicationId && x.Classify == classify)
-                .ToListAsync();
-            return new ResponseList<ETLCraftVillageEntity> { Code = Code.Success, Data = rows };
+            var rows = await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId && x.Classify == classify).ToListAsync();
+            return new ResponseList<ETLCraftVillageEntity> { Data = rows };
         }
 
         public async Task<ResponseList<ETLCraftVillageEntity>> GetAllAsync(Guid applicationId, ETLCraftVillageQueryModel query,
             RequestUser user)
         {
-            var rows = await _context.ETLCraftVillages
-                .Where(x => x.ApplicationId == applicationId && (query.Type == null || x.Type == query.Type)
-                    && (query.Classify == null || x.Classify == query.Classify))
-                .ToListAsync();
-            return new ResponseList<ETLCraftVillageEntity> { Code = Code.Success, Data = rows };
+            var rows = await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId
+                && (query.Type == null || x.Type == query.Type) && (query.Classify == null || x.Classify == query.Classify)).ToListAsync();
+            return new ResponseList<ETLCraftVillageEntity> { Data = rows };
         }
     }
 }

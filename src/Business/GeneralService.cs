@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Framework.Business;
-using GALREVAN.Framework.Models.Enums;
 using GALREVAN.ProductTraceability.ExtendEntities;
 using GALREVAN.ProductTraceability.ExtendEntities.Model.General;
 
@@ -19,7 +18,6 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLGeneral
 
     public class GeneralService : IGeneralService
     {
-        private const string GeneralType = "general";
         private readonly ExtendDbContext _context;
 
         public GeneralService(ExtendDbContext context)
@@ -27,59 +25,38 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLGeneral
             _context = context;
         }
 
-        /// <summary>
-        /// Replaces each application's general rows with its counts of farms, craft villages,
-        /// cooperatives, partners and products.
-        /// </summary>
         public async Task<ResponseList<ETLGeneralEntity>> RefreshAsync(IEnumerable<Guid> apps)
         {
             var rows = new List<ETLGeneralEntity>();
-            foreach (var applicationId in apps)
+            foreach (var id in apps)
             {
-                await _context.ETLGenerals.Where(x => x.ApplicationId == applicationId && x.Type == GeneralType)
-                    .ExecuteDeleteAsync();
+                await _context.ETLGenerals.Where(x => x.ApplicationId == id && x.Type == "general").ExecuteDeleteAsync();
                 var counts = new Dictionary<string, int>
                 {
-                    ["farm"] = await _context.Farms.CountAsync(x => x.ApplicationId == applicationId),
-                    ["craft-village"] = await _context.CraftVillages.CountAsync(x => x.ApplicationId == applicationId),
-                    ["cooperative"] = await _context.Cooperatives.CountAsync(x => x.ApplicationId == applicationId),
-                    ["partner"] = await _context.ResPartners.CountAsync(x => x.ApplicationId == applicationId),
-                    ["product"] = await _context.Products.CountAsync(x => x.ApplicationId == applicationId)
+                    ["farm"] = await _context.Farms.CountAsync(x => x.ApplicationId == id),
+                    ["craft-village"] = await _context.CraftVillages.CountAsync(x => x.ApplicationId == id),
+                    ["cooperative"] = await _context.Cooperatives.CountAsync(x => x.ApplicationId == id),
+                    ["partner"] = await _context.ResPartners.CountAsync(x => x.ApplicationId == id),
+                    ["product"] = await _context.Products.CountAsync(x => x.ApplicationId == id)
                 };
-                rows.AddRange(counts.Select(x => new ETLGeneralEntity
-                {
-                    ApplicationId = applicationId, Type = GeneralType, Label = x.Key, Value = x.Value
-                }));
+                rows.AddRange(counts.Select(x =>
+                    new ETLGeneralEntity { ApplicationId = id, Type = "general", Label = x.Key, Value = x.Value }));
             }
             _context.ETLGenerals.AddRange(rows);
             await _context.SaveChangesAsync();
-            return new ResponseList<ETLGeneralEntity> { Code = Code.Success, Data = rows };
+            return new ResponseList<ETLGeneralEntity> { Data = rows };
         }
 
-        /// <summary>
-        /// Sums the rows of the type per label over the user's applications: the valid ids of
-        /// ListApps, else the user's own application.
-        /// </summary>
         public async Task<ResponseList<ETLGenteralResponse>> GetAllAync(string type, RequestUser user)
         {
-            var apps = new List<Guid>();
-            foreach (var app in user.ListApps)
-            {
-                if (Guid.TryParse(app, out var applicationId))
-                {
-                    apps.Add(applicationId);
-                }
-            }
+            var apps = user.ListApps.Where(x => Guid.TryParse(x, out _)).Select(Guid.Parse).ToList();
             if (apps.Count == 0)
             {
                 apps.Add(user.ApplicationId);
             }
-            var data = await _context.ETLGenerals
-                .Where(x => x.Type == type && apps.Contains(x.ApplicationId))
-                .GroupBy(x => x.Label)
-                .Select(x => new ETLGenteralResponse { Type = type, Label = x.Key, Value = x.Sum(y => y.Value) })
-                .ToListAsync();
-            return new ResponseList<ETLGenteralResponse> { Code = Code.Success, Data = data };
+            var data = await _context.ETLGenerals.Where(x => x.Type == type && apps.Contains(x.ApplicationId)).GroupBy(x => x.Label)
+                .Select(x => new ETLGenteralResponse { Type = type, Label = x.Key, Value = x.Sum(y => y.Value) }).ToListAsync();
+            return new ResponseList<ETLGenteralResponse> { Data = data };
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 
-// Report tables, rebuilt by the services from the source tables.
 namespace GALREVAN.ProductTraceability.ExtendEntities.Model.ETLCraftVillage
 {
     public class ETLCraftVillageEntity
@@ -45,9 +44,6 @@ namespace GALREVAN.ProductTraceability.ExtendEntities.Model.ETLStatisticFarmWork
 
 namespace GALREVAN.ProductTraceability.ExtendEntities.Model.General
 {
-    /// <summary>
-    /// A general or traceability statistic, told apart by Type.
-    /// </summary>
     public class ETLGeneralEntity
     {
         public Guid Id { get; set; }

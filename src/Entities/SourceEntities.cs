@@ -1,6 +1,5 @@
 using System;
 
-// Source tables: the other modules of the system write them; this program only reads them.
 namespace S_ERP.Dictionary.Entities.PD
 {
     public class District
@@ -29,7 +28,6 @@ namespace GALREVAN.ProductTraceability.ExtendEntities
         public Guid ApplicationId { get; set; }
         public string Name { get; set; }
         public Guid DistrictId { get; set; }
-        /// <summary>The ResPartner who works the farm.</summary>
         public Guid WorkerId { get; set; }
         public double Area { get; set; }
     }
@@ -50,7 +48,6 @@ namespace GALREVAN.ProductTraceability.ExtendEntities
         public Guid ApplicationId { get; set; }
         public string Name { get; set; }
         public Guid DistrictId { get; set; }
-        /// <summary>The cooperative's user account.</summary>
         public Guid UserId { get; set; }
     }
 }

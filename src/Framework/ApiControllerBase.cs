@@ -20,10 +20,6 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             _logger = logger;
         }
 
-        /// <summary>
-        /// Runs the function for the caller and the request's application id: 401 without a valid
-        /// token, 500 with the message of whatever it throws, else 200 with what it returns.
-        /// </summary>
         protected async Task<IActionResult> ExecuteFunction<T>(Func<RequestUser, Guid?, Task<T>> function)
         {
             var user = _httpRequestHelper.GetRequestUser(HttpContext);
@@ -37,7 +33,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             }
             catch (Exception ex)
             {
-                _logger.LogError(ex, "{Message}", ex.Message);
+                _logger.LogError(ex, ex.Message);
                 return StatusCode(500, new Response { Code = Code.ServerError, Message = ex.Message });
             }
         }

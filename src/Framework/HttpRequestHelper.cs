@@ -12,32 +12,25 @@ namespace GALREVAN.Framework.ApiUtils.Utils
         Guid? GetApplicationId(HttpContext context);
     }
 
-    /// <summary>
-    /// Reads the caller from the bearer token that authentication validated, and the application
-    /// id from the query string.
-    /// </summary>
     public class HttpRequestHelper : IHttpRequestHelper
     {
         public RequestUser GetRequestUser(HttpContext context)
         {
-            var principal = context.User;
-            if (principal.Identity == null || !principal.Identity.IsAuthenticated)
+            var user = context.User;
+            if (!user.Identity.IsAuthenticated)
             {
                 return null;
             }
-            Guid.TryParse(principal.FindFirstValue("sub"), out var userId);
-            Guid.TryParse(principal.FindFirstValue("applicationId"), out var applicationId);
+            var apps = user.FindAll("apps").Select(x => x.Value).ToList();
             return new RequestUser
             {
-                UserId = userId,
-                ApplicationId = applicationId,
-                ListApps = principal.FindAll("apps").Select(x => x.Value).ToList()
+                UserId = Guid.Parse(user.FindFirstValue("sub")), ApplicationId = Guid.Parse(user.FindFirstValue("applicationId")), ListApps = apps
             };
         }
 
         public Guid? GetApplicationId(HttpContext context)
         {
-            return Guid.TryParse(context.Request.Query["applicationId"], out var applicationId) ? applicationId : null;
+            return Guid.TryParse(context.Request.Query["applicationId"], out var id) ? id : null;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace GALREVAN.Framework.ApiUtils.Responses
 {
     public class Response
     {
-        public Code Code { get; set; }
+        public Code Code { get; set; } = Code.Success;
         public string Message { get; set; }
     }
 
