@@ -31,8 +31,7 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
             var rows = await _context.CraftVillages.Where(x => x.ApplicationId == applicationId && x.Type == type).GroupBy(x => x.Classify)
                 .Select(x => new ETLCraftVillageEntity
                 {
-                    ApplicationId = applicationId, Type = type, Classify = x.Key, Label = x.Key, Value = x.Count(),
-                    CreatedByUserId = user.UserId
+                    ApplicationId = applicationId, Type = type, Classify = x.Key, Label = x.Key, Value = x.Count(), CreatedByUserId = user.UserId
                 }).ToListAsync();
             _context.ETLCraftVillages.AddRange(rows);
             await _context.SaveChangesAsync();
@@ -45,8 +44,7 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLCraftVillage
             return new ResponseList<ETLCraftVillageEntity> { Data = rows };
         }
 
-        public async Task<ResponseList<ETLCraftVillageEntity>> GetAllAsync(Guid applicationId, ETLCraftVillageQueryModel query,
-            RequestUser user)
+        public async Task<ResponseList<ETLCraftVillageEntity>> GetAllAsync(Guid applicationId, ETLCraftVillageQueryModel query, RequestUser user)
         {
             var rows = await _context.ETLCraftVillages.Where(x => x.ApplicationId == applicationId
                 && (query.Type == null || x.Type == query.Type) && (query.Classify == null || x.Classify == query.Classify)).ToListAsync();

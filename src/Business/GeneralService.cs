@@ -54,9 +54,9 @@ namespace GALREVAN.ProductTraceability.ExtendBusiness.ETLGeneral
             {
                 apps.Add(user.ApplicationId);
             }
-            var data = await _context.ETLGenerals.Where(x => x.Type == type && apps.Contains(x.ApplicationId)).GroupBy(x => x.Label)
-                .Select(x => new ETLGenteralResponse { Type = type, Label = x.Key, Value = x.Sum(y => y.Value) }).ToListAsync();
-            return new ResponseList<ETLGenteralResponse> { Data = data };
+            var data = _context.ETLGenerals.Where(x => x.Type == type && apps.Contains(x.ApplicationId)).GroupBy(x => x.Label)
+                .Select(x => new ETLGenteralResponse { Type = type, Label = x.Key, Value = x.Sum(y => y.Value) });
+            return new ResponseList<ETLGenteralResponse> { Data = await data.ToListAsync() };
         }
     }
 }

@@ -25,7 +25,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             var user = _httpRequestHelper.GetRequestUser(HttpContext);
             if (user == null)
             {
-                return StatusCode(401, new Response { Code = Code.Unauthorized, Message = "Unauthorized" });
+                return StatusCode(401, new Response { Code = Code.Unauthorized });
             }
             try
             {
