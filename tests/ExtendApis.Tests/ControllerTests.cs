@@ -23,7 +23,6 @@ using GALREVAN.ResContacts.Models;
 
 namespace GALREVAN.ProductTraceability.ExtendApis.Tests
 {
-    // Each test runs the program on its own SQLite file, seeded for two applications.
     public class ControllerTests : IDisposable
     {
         private readonly Guid _app1 = Guid.NewGuid();
@@ -93,6 +92,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Tests
         [InlineData("{0} {0} {1}", "GET v1/general/refresh-data|GET v1/general/refresh-data|GET v1/general?type=general",
             "label:value", "cooperative:0 craft-village:5 farm:3 partner:4 product:3")]
         [InlineData("{1} {0} bad", "GET v1/general/refresh-data", "value", "0 2 2 3 4")]
+        [InlineData("{0}", "GET v1/general/refresh-data?applicationId={1}", "value", "0 1 1 1 1")]
         [InlineData("{0} {0} {1}", "GET v1/traceability-statistic/refresh-data|GET v1/traceability-statistic?type=product-category&filter={{\"Label\":\"fruit\"}}",
             "label:value", "fruit:2")]
         [InlineData("{0}", "POST api/v1/craft-villages/report?type=t|POST api/v1/craft-villages/report?type=t|POST api/v1/craft-villages/report?type=t&applicationId={1}|POST api/v1/craft-villages/by-classify/report?classify=a",
@@ -100,7 +100,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Tests
         [InlineData("{0}", "POST api/v1/craft-villages/report?type=t|POST api/v1/craft-villages/report?type=u|POST api/v1/craft-villages/x/report {{\"Type\":\"t\",\"Classify\":\"b\"}}",
             "type:classify:value", "t:b:1")]
         [InlineData("{0}", "POST api/v1/craft-village-districts/report", "label:value:districtId", "North:3:{3} South:1:{4}")]
-        [InlineData("{0}", "POST api/v1/farm-districts-fields/report?applicationId={1}", "districtName:totalFarm:totalArea:createdByUserId", "North:1:4:{2}")]
+        [InlineData("{0}", "POST api/v1/farm-districts-fields/report", "districtName:totalFarm:totalArea:createdByUserId", "North:2:3.5:{2}")]
         [InlineData("{0}", "POST api/v1/farm-workers/report", "workerName:totalFarm:totalArea", "A:2:3.5")]
         [InlineData("{0} {0} {1}", "POST v1/res-partner/by-roles/filter {{\"Role\":\"r\",\"ListDistrict\":[\"{3}\"],\"CurrentPage\":2,\"PageSize\":1}}",
             "name", "2: D")]
