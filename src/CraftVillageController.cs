@@ -19,13 +19,13 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
     [ApiController]
     public class CraftVillageController : ApiControllerBase
     {
-        private readonly IETLCraftVillageService _etlStatisticFarmWorkerServices;
+        private readonly IETLCraftVillageService _etlCraftVillageService;
 
         public CraftVillageController(
             IHttpRequestHelper httpRequestHelper, ILogger<CraftVillageController> logger,
-            IETLCraftVillageService etlStatisticFarmWorkerServices) : base(httpRequestHelper, logger)
+            IETLCraftVillageService etlCraftVillageService) : base(httpRequestHelper, logger)
         {
-            _etlStatisticFarmWorkerServices = etlStatisticFarmWorkerServices;
+            _etlCraftVillageService = etlCraftVillageService;
         }
 
         [HttpPost("by-classify/report")]
@@ -36,7 +36,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
             {
                 // A null request application id falls back to the user's own application, so
                 // omitting it never widens the query beyond that application.
-                return await _etlStatisticFarmWorkerServices.ListAllAsync(applicationId ?? user.ApplicationId,
+                return await _etlCraftVillageService.ListAllAsync(applicationId ?? user.ApplicationId,
                     classify);
             });
         }
@@ -49,7 +49,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
             {
                 // Rebuilds the report for the given type and records the calling user; the rebuilt
                 // rows come back in the response.
-                return await _etlStatisticFarmWorkerServices.SaveAsync(applicationId ?? user.ApplicationId, type,
+                return await _etlCraftVillageService.SaveAsync(applicationId ?? user.ApplicationId, type,
                     user);
             });
         }
@@ -64,7 +64,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         {
             return await ExecuteFunction(async (user, applicationId) =>
             {
-                return await _etlStatisticFarmWorkerServices.GetAllAsync(applicationId ?? user.ApplicationId,
+                return await _etlCraftVillageService.GetAllAsync(applicationId ?? user.ApplicationId,
                     query,
                     user);
             });

@@ -22,15 +22,15 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
     [ApiController]
     public class FarmDistrictFieldReportController : ApiControllerBase
     {
-        private readonly IEtlFarmDistrictFieldService _etlFarmDistrictFielService;
+        private readonly IEtlFarmDistrictFieldService _etlFarmDistrictFieldService;
         /// <summary>
         /// The logger is typed by GeneralStatisticController, so log entries appear under that
         /// category.
         /// </summary>
         public FarmDistrictFieldReportController(
-            IHttpRequestHelper httpRequestHelper, ILogger<GeneralStatisticController> logger, IEtlFarmDistrictFieldService etlFarmDistrictFielService) : base(httpRequestHelper, logger)
+            IHttpRequestHelper httpRequestHelper, ILogger<GeneralStatisticController> logger, IEtlFarmDistrictFieldService etlFarmDistrictFieldService) : base(httpRequestHelper, logger)
         {
-            _etlFarmDistrictFielService = etlFarmDistrictFielService;
+            _etlFarmDistrictFieldService = etlFarmDistrictFieldService;
         }
 
 
@@ -42,7 +42,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
             {
                 // An explicit application id from the request wins; otherwise the user's own
                 // application is used.
-                return await _etlFarmDistrictFielService.SaveAsync(applicationId ?? user.ApplicationId, user);
+                return await _etlFarmDistrictFieldService.SaveAsync(applicationId ?? user.ApplicationId, user);
             });
         }
     }
