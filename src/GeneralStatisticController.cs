@@ -33,19 +33,17 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         public async Task<IActionResult> GetAllAsync([FromQuery] string type)
         {
             // ExecuteFunction supplies the caller and the optional application id to the body.
-            var response = await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
+            return await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
             {
-                var eTLGenerals = await _generalService.GetAllAync(type, user);
-                return eTLGenerals;
+                return await _generalService.GetAllAync(type, user);
             });
-            return response;
         }
 
         [HttpGet("refresh-data")]
         [ProducesResponseType(typeof(ResponseObject<ETLGenteralResponse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> RefreshAsync()
         {
-            var response = await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
+            return await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
             {
                 if (user.ListApps != null && user.ListApps.Any())
                 {
@@ -59,15 +57,12 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
                                         .ToList();
                     // Whatever applications survive the parse are refreshed in one call; an empty
                     // list is still passed on.
-                    var eTLGenerals = await _generalService.RefreshAsync(listApp);
-                    return eTLGenerals;
+                    return await _generalService.RefreshAsync(listApp);
                 }
                 // Used only when the user has no application list at all; the route's application
                 // id wins over the user's own.
-                var result = await _generalService.RefreshAsync(new[] { applicationId ?? user.ApplicationId });
-                return result;
+                return await _generalService.RefreshAsync(new[] { applicationId ?? user.ApplicationId });
             });
-            return response;
         }
     }
 }

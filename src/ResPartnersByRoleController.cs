@@ -35,7 +35,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         [ProducesResponseType(typeof(ResponsePagination<ResPartnerViewModel>), StatusCodes.Status200OK)]
         public async Task<IActionResult> GetAll([FromBody] ResPartnerQueryModel queryModel)
         {
-            var response = await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
+            return await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
             {
                 var districts = await _cooperativeService.GetDistrictsByRoleAsync(user);
                 // With no districts for the role, the client's ListDistrict is left as sent.
@@ -55,15 +55,12 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
                                         .Where(guid => guid.HasValue)
                                         .Select(guid => guid.Value)
                                         .ToList();
-                    var permittedRoles = await _resPartnerService.GetAllAsync(listApp, queryModel);
-                    return permittedRoles;
+                    return await _resPartnerService.GetAllAsync(listApp, queryModel);
                 }
                 // Reached only when ListApps is null or empty; the application id from the request
                 // takes precedence over the user's.
-                var result = await _resPartnerService.GetAllAsync(applicationId ?? user.ApplicationId, queryModel);
-                return result;
+                return await _resPartnerService.GetAllAsync(applicationId ?? user.ApplicationId, queryModel);
             });
-            return response;
 
         }
     }

@@ -34,23 +34,21 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         [ProducesResponseType(typeof(ResponseObject<ETLGenteralResponse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> GetAllAsync([FromQuery] string type, [FromQuery] string filter = "{ }")
         {
-            var response = await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
+            return await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
             {
                 // A filter that is not valid JSON throws here, and a filter of "null" yields a
                 // null model, so the next line throws.
                 var queryModel = JsonSerializer.Deserialize<ETLTraceabilityQueryModel>(filter);
                 // type from the query string always replaces any Type given inside filter.
                 queryModel.Type = type;
-                var eTLTraceabilitys = await _eTLTraceabilityService.GetAllAync(queryModel,user);
-                return eTLTraceabilitys;
+                return await _eTLTraceabilityService.GetAllAync(queryModel,user);
             });
-            return response;
         }
         [HttpGet("refresh-data")]
         [ProducesResponseType(typeof(ResponseObject<ETLGenteralResponse>), StatusCodes.Status200OK)]
         public async Task<IActionResult> RefreshAsync()
         {
-            var response = await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
+            return await ExecuteFunction(async (RequestUser user, Guid? applicationId) =>
             {
                 if (user.ListApps != null && user.ListApps.Any())
                 {
@@ -61,15 +59,12 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
                                         .Where(guid => guid.HasValue)
                                         .Select(guid => guid.Value)
                                         .ToList();
-                    var eTLTraceabilitys = await _eTLTraceabilityService.RefreshAsync(listApp);
-                    return eTLTraceabilitys;
+                    return await _eTLTraceabilityService.RefreshAsync(listApp);
                 }
                 // Only when the user has no application list; the request's application id is
                 // preferred over the user's own.
-                var result = await _eTLTraceabilityService.RefreshAsync(new[] { applicationId ?? user.ApplicationId });
-                return result;
+                return await _eTLTraceabilityService.RefreshAsync(new[] { applicationId ?? user.ApplicationId });
             });
-            return response;
         }
 
     }
