@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using GALREVAN.Framework.ApiUtils.Controllers;
@@ -29,7 +30,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         }
 
         [HttpPost("by-classify/report")]
-        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> ListAllAsync([FromQuery] string classify)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -42,7 +43,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         }
 
         [HttpPost("report")]
-        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> SaveAsync([FromQuery] string type)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -59,7 +60,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         /// body.
         /// </summary>
         [HttpPost("{type}/report")]
-        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> ListAllAsync([FromBody] ETLCraftVillageQueryModel query)
         {
             return await ExecuteFunction(async (user, applicationId) =>

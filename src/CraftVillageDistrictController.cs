@@ -33,7 +33,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         }
 
         [HttpPost("report")]
-        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLCraftVillageEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> SaveAsync()
         {
             return await ExecuteFunction(async (user, applicationId) =>

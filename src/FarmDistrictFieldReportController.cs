@@ -35,7 +35,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
 
 
         [HttpPost("report")]
-        [ProducesResponseType(typeof(ResponseList<EtlFarmDistrictFieldEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<EtlFarmDistrictFieldEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> SaveAsync()
         {
             return await ExecuteFunction(async (user, applicationId) =>

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using GALREVAN.Framework.ApiUtils.Controllers;
@@ -33,7 +34,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         /// Uses POST so the id list travels in the body rather than the query string.
         /// </summary>
         [HttpPost("by-ids/report")]
-        [ProducesResponseType(typeof(ResponseList<ETLStatisticFarmWorkerEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLStatisticFarmWorkerEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> ListAllAsync([FromBody] Guid[] ids)
         {
             return await ExecuteFunction(async (user, applicationId) =>
@@ -45,7 +46,7 @@ namespace GALREVAN.ProductTraceability.ExtendApis.Controllers
         }
 
         [HttpPost("report")]
-        [ProducesResponseType(typeof(ResponseList<ETLStatisticFarmWorkerEntity>), 200)]
+        [ProducesResponseType(typeof(ResponseList<ETLStatisticFarmWorkerEntity>), StatusCodes.Status200OK)]
         public async Task<IActionResult> SaveAsync()
         {
             return await ExecuteFunction(async (user, applicationId) =>
