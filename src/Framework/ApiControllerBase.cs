@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 using GALREVAN.Framework.ApiUtils.Responses;
@@ -25,7 +26,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             var user = _httpRequestHelper.GetRequestUser(HttpContext);
             if (user == null)
             {
-                return StatusCode(401, new Response { Code = Code.Unauthorized });
+                return StatusCode(StatusCodes.Status401Unauthorized, new Response { Code = Code.Unauthorized });
             }
             try
             {
@@ -34,7 +35,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             catch (Exception ex)
             {
                 _logger.LogError(ex, ex.Message);
-                return StatusCode(500, new Response { Code = Code.ServerError, Message = ex.Message });
+                return StatusCode(StatusCodes.Status500InternalServerError, new Response { Code = Code.ServerError, Message = ex.Message });
             }
         }
     }
